@@ -273,12 +273,12 @@ public class Building3_MemoryGame : MonoBehaviour
 
         int stars = 0;
         int _timePlayedRound = Mathf.RoundToInt(_timePlayed);
-        // Stars by mistakes: 25 or more gives 1, 8 to 24 gives 2, under 8 gives 3.
+        // Stars by mistakes: 25 or more gives 1, 5 to 24 gives 2, under 5 gives 3.
         if (mistakes >= 25)
         {
             stars = 1;
         }
-        else if (mistakes >= 8)
+        else if (mistakes >= 5)
         {
             stars = 2;
         }
@@ -365,5 +365,12 @@ public class Building3_MemoryGame : MonoBehaviour
 
     private void TryToSelect()
     {
+        // The card under the mouse, if any, is handed to the memory game.
+        Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
+        RaycastHit hit;
+        if (Physics.Raycast(ray, out hit))
+        {
+            MemoryGame.SelectCard(hit.collider.gameObject);
+        }
     }
 }

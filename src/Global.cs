@@ -104,6 +104,14 @@ public class Global : MonoBehaviour {
 		StartCoroutine (LookupScenarioStars ());	//Lookup the scenario stars to set unlocked levels 
 	}
 
+	// A left press counts as a click while the security game or the hub is listening for one;
+	// the readers reset it.
+	void Update () {
+		if (Input.GetMouseButtonDown (0) && (checkForSecurityGameClick || checkForBuildingClick)) {
+			clicked = true;
+		}
+	}
+
 	/// <summary>
 	/// The wait comes after the lookup call, so it delays nothing that depends on the result; the
 	/// coroutine just ends half a second later.

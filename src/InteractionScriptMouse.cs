@@ -1898,8 +1898,6 @@ public class InteractionScriptMouse : MonoBehaviour
     // Calling ShowBottle at the end of the StartAnimation, maximum of 3 times (when the new bottles comes out of the tap).
     public void ShowBottle(int id, bool eval)
     {
-        // The eval argument is overwritten before use.
-        eval = false;
         Debug.Log("Show the bottle.");
         Debug.Log("Show the bottle is set to " + eval + " for id " + id);
 
@@ -2143,7 +2141,6 @@ public class InteractionScriptMouse : MonoBehaviour
 
     IEnumerator CoroutineSetOutline(int buildingId, bool eval, int delayTime)
     {
-        eval = false;
         // A delay of 0 still waits one frame before the outline changes.
         yield return new WaitForSeconds(delayTime);
 

@@ -1,0 +1,230 @@
+// Stand-in for Unity's physics (UnityEngine, UnityEngine.AI): axis-aligned box colliders,
+// raycasts, trigger and collision messages, mouse messages, Rigidbody forces and a NavMeshAgent
+// that walks straight to its destination. Not Unity and not a physics engine.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+    public struct Bounds
+    {
+        public Vector3 center, extents;
+        public Bounds(Vector3 center, Vector3 size) { this.center = center; extents = size / 2f; }
+        public Vector3 size => extents * 2f;
+        public Vector3 min => center - extents;
+        public Vector3 max => center + extents;
+        public bool Intersects(Bounds o) =>
+            min.x <= o.max.x && max.x >= o.min.x && min.y <= o.max.y && max.y >= o.min.y && min.z <= o.max.z && max.z >= o.min.z;
+
+        /// <summary>Slab test; the distance along the ray to the box, 0 from inside.</summary>
+        public bool IntersectRay(Ray ray, out float distance)
+        {
+            double tmin = 0, tmax = double.MaxValue;
+            for (int i = 0; i < 3; i++)
+            {
+                double o = ray.origin[i], d = ray.direction[i], lo = min[i], hi = max[i];
+                if (Math.Abs(d) < 1e-9) { if (o < lo || o > hi) { distance = 0; return false; } continue; }
+                double t1 = (lo - o) / d, t2 = (hi - o) / d;
+                if (t1 > t2) (t1, t2) = (t2, t1);
+                tmin = Math.Max(tmin, t1); tmax = Math.Min(tmax, t2);
+                if (tmin > tmax) { distance = 0; return false; }
+            }
+            distance = (float)tmin;
+            return true;
+        }
+    }
+
+    public class Collider : Component
+    {
+        public bool enabled { get; set; } = true;
+        public bool isTrigger { get; set; }
+        public virtual Bounds bounds => new Bounds(transform.position, Vector3.zero);
+        internal virtual bool Solid => false;
+        public Rigidbody attachedRigidbody => GetComponentInParent<Rigidbody>();
+    }
+
+    public class BoxCollider : Collider
+    {
+        public Vector3 center { get; set; } = Vector3.zero;
+        public Vector3 size { get; set; } = Vector3.one;
+        /// <summary>Axis-aligned: the object's rotation is not applied.</summary>
+        public override Bounds bounds
+        {
+            get
+            {
+                Vector3 s = Vector3.Scale(transform.lossyScale, size);
+                return new Bounds(transform.TransformPoint(center), new Vector3(Math.Abs(s.x), Math.Abs(s.y), Math.Abs(s.z)));
+            }
+        }
+        internal override bool Solid => true;
+    }
+
+    /// <summary>Takes no part in raycasts or contacts here.</summary>
+    public class TerrainCollider : Collider { }
+
+    public enum ForceMode { Force = 0, Acceleration = 5, Impulse = 1, VelocityChange = 2 }
+
+    public class Rigidbody : Component
+    {
+        public Vector3 velocity { get; set; }
+        public float mass { get; set; } = 1f;
+        public float drag { get; set; }
+        public bool isKinematic { get; set; }
+        public bool useGravity { get; set; } = true;
+
+        /// <summary>A force acts over one fixed step; the object then moves with its velocity (no gravity).</summary>
+        public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
+        {
+            switch (mode)
+            {
+                case ForceMode.Force: velocity += force * Time.fixedDeltaTime / mass; break;
+                case ForceMode.Acceleration: velocity += force * Time.fixedDeltaTime; break;
+                case ForceMode.Impulse: velocity += force / mass; break;
+                default: velocity += force; break;
+            }
+        }
+
+        internal void Move(float dt)
+        {
+            if (isKinematic) return;
+            transform.position += velocity * dt;
+            if (drag > 0f) velocity *= Math.Max(0f, 1f - drag * dt);
+        }
+    }
+
+    public class Collision
+    {
+        public Collider collider { get; internal set; }
+        public GameObject gameObject => collider.gameObject;
+        public Transform transform => collider.transform;
+        public Rigidbody rigidbody => collider.attachedRigidbody;
+    }
+
+    public struct RaycastHit
+    {
+        public Collider collider { get; internal set; }
+        public float distance { get; internal set; }
+        public Vector3 point { get; internal set; }
+        public Transform transform => collider == null ? null : collider.transform;
+        public Rigidbody rigidbody => collider == null ? null : collider.attachedRigidbody;
+    }
+
+    public static class Physics
+    {
+        static readonly HashSet<(Collider, Collider)> triggers = new HashSet<(Collider, Collider)>();
+        static readonly HashSet<(Collider, Collider)> contacts = new HashSet<(Collider, Collider)>();
+        static GameObject hovered, pressed;
+
+        static List<Collider> Live() => World.objects.Where(g => g.activeInHierarchy)
+            .SelectMany(g => g.components.OfType<Collider>()).Where(c => c.enabled && c.Solid && !c.destroyed).ToList();
+
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity)
+        {
+            hitInfo = default;
+            float best = float.PositiveInfinity;
+            foreach (Collider c in Live())
+                if (c.bounds.IntersectRay(ray, out float d) && d <= maxDistance && d < best)
+                {
+                    best = d;
+                    hitInfo = new RaycastHit { collider = c, distance = d, point = ray.GetPoint(d) };
+                }
+            return hitInfo.collider != null;
+        }
+        public static bool Raycast(Ray ray, float maxDistance = float.PositiveInfinity) => Raycast(ray, out _, maxDistance);
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity) =>
+            Raycast(new Ray(origin, direction), out hitInfo, maxDistance);
+
+        internal static void Reset() { triggers.Clear(); contacts.Clear(); hovered = pressed = null; }
+
+        /// <summary>One step: bodies and agents move, then overlapping colliders get their messages.</summary>
+        internal static void Simulate(float dt)
+        {
+            foreach (GameObject go in World.objects.Where(g => g.activeInHierarchy).ToList())
+            {
+                go.GetComponent<Rigidbody>()?.Move(dt);
+                foreach (var agent in go.components.OfType<AI.NavMeshAgent>().Where(a => a.live)) agent.Move(dt);
+            }
+
+            List<Collider> live = Live();
+            var nowTriggers = new HashSet<(Collider, Collider)>();
+            var nowContacts = new HashSet<(Collider, Collider)>();
+            for (int i = 0; i < live.Count; i++)
+                for (int j = i + 1; j < live.Count; j++)
+                {
+                    Collider a = live[i], b = live[j];
+                    Rigidbody ra = a.attachedRigidbody, rb = b.attachedRigidbody;
+                    // As in Unity: one side needs a body, and colliders of the same body never meet.
+                    if ((ra == null && rb == null) || ra == rb) continue;
+                    if (!a.bounds.Intersects(b.bounds)) continue;
+                    (a.isTrigger || b.isTrigger ? nowTriggers : nowContacts).Add((a, b));
+                }
+
+            foreach (var p in nowTriggers) Both(p, triggers.Contains(p) ? "OnTriggerStay" : "OnTriggerEnter", false);
+            foreach (var p in triggers.Where(p => !nowTriggers.Contains(p) && live.Contains(p.Item1) && live.Contains(p.Item2)).ToList()) Both(p, "OnTriggerExit", false);
+            foreach (var p in nowContacts) Both(p, contacts.Contains(p) ? "OnCollisionStay" : "OnCollisionEnter", true);
+            foreach (var p in contacts.Where(p => !nowContacts.Contains(p) && live.Contains(p.Item1) && live.Contains(p.Item2)).ToList()) Both(p, "OnCollisionExit", true);
+            triggers.Clear(); triggers.UnionWith(nowTriggers);
+            contacts.Clear(); contacts.UnionWith(nowContacts);
+        }
+
+        static void Both((Collider a, Collider b) p, string message, bool collision)
+        {
+            Tell(p.a, p.b, message, collision);
+            Tell(p.b, p.a, message, collision);
+        }
+
+        static void Tell(Collider self, Collider other, string message, bool collision)
+        {
+            object arg = collision ? new Collision { collider = other } : (object)other;
+            World.SendToObject(self.gameObject, message, arg);
+            Rigidbody body = self.attachedRigidbody;
+            if (body != null && body.gameObject != self.gameObject) World.SendToObject(body.gameObject, message, arg);
+        }
+
+        /// <summary>OnMouseEnter, Over, Exit, Down, Drag, Up and UpAsButton from the main camera's ray under the mouse.</summary>
+        internal static void MouseMessages()
+        {
+            Camera cam = Camera.main;
+            GameObject now = null;
+            if (cam != null && Raycast(cam.ScreenPointToRay(Input.mousePosition), out RaycastHit hit)) now = hit.collider.gameObject;
+            if (hovered != null && hovered != now) World.SendToObject(hovered, "OnMouseExit");
+            if (now != null && now != hovered) World.SendToObject(now, "OnMouseEnter");
+            hovered = now;
+            if (now != null) World.SendToObject(now, "OnMouseOver");
+            if (Input.GetMouseButtonDown(0) && now != null) { pressed = now; World.SendToObject(now, "OnMouseDown"); }
+            else if (Input.GetMouseButton(0) && pressed != null) World.SendToObject(pressed, "OnMouseDrag");
+            if (Input.GetMouseButtonUp(0) && pressed != null)
+            {
+                World.SendToObject(pressed, "OnMouseUp");
+                if (pressed == now) World.SendToObject(pressed, "OnMouseUpAsButton");
+                pressed = null;
+            }
+        }
+    }
+}
+
+namespace UnityEngine.AI
+{
+    /// <summary>Walks in a straight line to its destination at its speed; there is no nav mesh.</summary>
+    public class NavMeshAgent : Behaviour
+    {
+        Vector3? target;
+        public float speed { get; set; } = 3.5f;
+        public float stoppingDistance { get; set; }
+        public bool isStopped { get; set; }
+        public Vector3 velocity { get; private set; }
+        public Vector3 destination { get => target ?? transform.position; set => target = value; }
+        public bool SetDestination(Vector3 target) { destination = target; return true; }
+        public bool hasPath => target.HasValue;
+        public float remainingDistance => target.HasValue ? Vector3.Distance(transform.position, target.Value) : 0f;
+
+        internal void Move(float dt)
+        {
+            if (!target.HasValue || isStopped || remainingDistance <= stoppingDistance) { velocity = Vector3.zero; return; }
+            Vector3 before = transform.position;
+            transform.position = Vector3.MoveTowards(before, target.Value, speed * dt);
+            velocity = dt > 0f ? (transform.position - before) / dt : Vector3.zero;
+        }
+    }
+}
