@@ -147,17 +147,17 @@ namespace UnityEngine
             }
 
             List<Collider> live = Live();
+            var bodies = live.Select(c => c.attachedRigidbody).ToList();
+            var boxes = live.Select(c => c.bounds).ToList();
             var nowTriggers = new HashSet<(Collider, Collider)>();
             var nowContacts = new HashSet<(Collider, Collider)>();
             for (int i = 0; i < live.Count; i++)
                 for (int j = i + 1; j < live.Count; j++)
                 {
-                    Collider a = live[i], b = live[j];
-                    Rigidbody ra = a.attachedRigidbody, rb = b.attachedRigidbody;
                     // As in Unity: one side needs a body, and colliders of the same body never meet.
-                    if ((ra == null && rb == null) || ra == rb) continue;
-                    if (!a.bounds.Intersects(b.bounds)) continue;
-                    (a.isTrigger || b.isTrigger ? nowTriggers : nowContacts).Add((a, b));
+                    if ((bodies[i] == null && bodies[j] == null) || bodies[i] == bodies[j]) continue;
+                    if (!boxes[i].Intersects(boxes[j])) continue;
+                    (live[i].isTrigger || live[j].isTrigger ? nowTriggers : nowContacts).Add((live[i], live[j]));
                 }
 
             foreach (var p in nowTriggers) Both(p, triggers.Contains(p) ? "OnTriggerStay" : "OnTriggerEnter", false);

@@ -42,6 +42,7 @@ namespace UnityEngine.SceneManagement
             World.Clear(false);
             active = scene;
             World.Build(scenes[scene.buildIndex].build);
+            World.ProcessDestroys();
         }
 
         internal static void Reset()

@@ -191,7 +191,6 @@ namespace UnityEngine
             {
                 pendingScene = null;
                 SceneManager.LoadNow(scene);
-                ProcessDestroys();
             }
         }
 
@@ -202,7 +201,7 @@ namespace UnityEngine
             if (!Object.IsNull(obj)) toDestroy.Add((obj, Time.now + delay));
         }
 
-        static void ProcessDestroys()
+        internal static void ProcessDestroys()
         {
             foreach (var item in toDestroy.ToList())
             {
