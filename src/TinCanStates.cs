@@ -4,8 +4,8 @@ using UnityEngine;
 
 /// <summary>
 /// Keeps the player's progress in the course's learning record store (an xAPI, or "Tin Can", LRS)
-/// as state documents of the player (Global.ScreenName): one per scenario with its stars, the time
-/// played, and a record that the player has played before. Kept across scene loads like Global.
+/// as state documents of the player (Global.ScreenName): one per scenario with its best stars, the
+/// time played, and a record that the player has played before. Kept across scene loads like Global.
 /// </summary>
 public class TinCanStates : MonoBehaviour {
 	public static TinCanStates Instance{ get; private set; }
@@ -23,8 +23,12 @@ public class TinCanStates : MonoBehaviour {
 		DontDestroyOnLoad(gameObject);
 	}
 
+	//Keeps the best stars of the scenario: a worse game does not overwrite them
 	public void SaveScenarioStars (int id, int stars) {
-		Save ("stars-" + id, stars.ToString (CultureInfo.InvariantCulture));
+		string stored = Retrieve ("stars-" + id);
+		if (stored == null || stars > int.Parse (stored, CultureInfo.InvariantCulture)) {
+			Save ("stars-" + id, stars.ToString (CultureInfo.InvariantCulture));
+		}
 	}
 
 	//Reads every stored scenario back into Global and unlocks it
