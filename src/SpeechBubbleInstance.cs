@@ -17,21 +17,28 @@ public class SpeechBubbleInstance : MonoBehaviour {
 	private float _timeLeft;
 	private bool _infinite;
 	private bool _onlyRemoveText;
+	private bool _removed;
 	private Animator speaker;
 	private TextMeshProUGUI text;
 
 	public void Show () {
 		GetComponent<Animator> ().SetTrigger ("Show");
+		_removed = false;
 	}
 
 	public void Remove () {
 		GetComponent<Animator> ().SetTrigger ("Remove");
+		_removed = true;
 		ClearText ();
 	}
 
+	//A line after the bubble was removed brings it back
 	public void SetText (string line) {
 		if (text == null) {
 			text = GetComponentInChildren<TextMeshProUGUI> (true);
+		}
+		if (_removed) {
+			Show ();
 		}
 		text.text = line;
 		_infinite = false;

@@ -1,7 +1,5 @@
 using System;
-using System.Collections;
 using System.Linq;
-using System.Reflection;
 using LearningRecordStore;
 using StandIn;
 using UnityEngine;
@@ -10,16 +8,9 @@ using UnityEngine.UI;
 using Xunit;
 using Object = UnityEngine.Object;
 
-/// <summary>
-/// Also empties the learning record store before and after each test: the stand-in keeps it for the
-/// process, and Global reads its stars and time played back at every start.
-/// </summary>
-public abstract class FreshStoreTest : GameTest, IDisposable
+/// <summary>What the progress and interface tests share.</summary>
+public abstract class FreshStoreTest : GameTest
 {
-    protected FreshStoreTest() => ClearStore();
-    public void Dispose() => ClearStore();
-    static void ClearStore() => ((IDictionary)typeof(RemoteLRS).GetField("states", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
-
     protected static T Find<T>() where T : Object => Object.FindObjectOfType<T>();
     protected static string Scene => SceneManager.GetActiveScene().name;
     protected static string LastSound => Host.Played.Last().clip.name;

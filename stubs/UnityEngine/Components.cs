@@ -14,7 +14,16 @@ namespace UnityEngine
         public float orthographicSize { get; set; } = 5f;
         public float fieldOfView { get; set; } = 60f;
 
-        public static Camera main => World.FindAll(typeof(Camera)).Cast<Camera>().FirstOrDefault(c => c.enabled && c.CompareTag("MainCamera"));
+        static (int version, Camera camera) mainCamera = (-1, null);
+        public static Camera main
+        {
+            get
+            {
+                if (mainCamera.version != World.version)
+                    mainCamera = (World.version, World.FindAll(typeof(Camera)).Cast<Camera>().FirstOrDefault(c => c.enabled && c.CompareTag("MainCamera")));
+                return mainCamera.camera;
+            }
+        }
 
         float UnitsPerPixel => 2f * orthographicSize / Screen.height;
 

@@ -68,7 +68,8 @@ namespace UnityEngine
         internal readonly List<Component> components = new List<Component>();
         internal bool activeSelfState = true;
         internal bool dontDestroyOnLoad;
-        public string tag { get; set; } = "Untagged";
+        string tagName = "Untagged";
+        public string tag { get => tagName; set { tagName = value; World.version++; } }
         public int layer { get; set; }
         public Transform transform { get; internal set; }
 

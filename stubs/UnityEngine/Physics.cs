@@ -37,7 +37,8 @@ namespace UnityEngine
 
     public class Collider : Component
     {
-        public bool enabled { get; set; } = true;
+        bool enabledState = true;
+        public bool enabled { get => enabledState; set { enabledState = value; World.version++; } }
         public bool isTrigger { get; set; }
         public virtual Bounds bounds => new Bounds(transform.position, Vector3.zero);
         internal virtual bool Solid => false;
@@ -116,8 +117,14 @@ namespace UnityEngine
         static readonly HashSet<(Collider, Collider)> contacts = new HashSet<(Collider, Collider)>();
         static GameObject hovered, pressed;
 
-        static List<Collider> Live() => World.objects.Where(g => g.activeInHierarchy)
-            .SelectMany(g => g.components.OfType<Collider>()).Where(c => c.enabled && c.Solid && !c.destroyed).ToList();
+        static (int version, List<Collider> list) liveColliders = (-1, null);
+        static List<Collider> Live()
+        {
+            if (liveColliders.version != World.version)
+                liveColliders = (World.version, World.objects.Where(g => g.activeInHierarchy)
+                    .SelectMany(g => g.components.OfType<Collider>()).Where(c => c.enabled && c.Solid && !c.destroyed).ToList());
+            return liveColliders.list;
+        }
 
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity)
         {

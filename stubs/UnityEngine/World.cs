@@ -18,6 +18,9 @@ namespace UnityEngine
         static readonly List<(Object obj, double at)> toDestroy = new List<(Object, double)>();
         internal static Scene? pendingScene;
         internal static int frame;
+        /// <summary>Goes up whenever an object or component comes, goes, or is switched on or off; the caches below follow it.</summary>
+        internal static int version;
+        static (int version, List<MonoBehaviour> list) liveBehaviours = (-1, null);
         static int deferring;
         static readonly Dictionary<(Type, string), MethodInfo[]> methods = new Dictionary<(Type, string), MethodInfo[]>();
 
@@ -28,7 +31,7 @@ namespace UnityEngine
             internal Invocation(MonoBehaviour o, string m, float delay, float r) { owner = o; method = m; at = Time.now + delay; repeat = r; }
         }
 
-        internal static void Register(GameObject go) => objects.Add(go);
+        internal static void Register(GameObject go) { objects.Add(go); version++; }
 
         // ---- messages ----
 
@@ -69,13 +72,18 @@ namespace UnityEngine
                 if (c is MonoBehaviour && c.live) Send(c, name, arg);
         }
 
-        static List<MonoBehaviour> LiveBehaviours() =>
-            objects.ToList().SelectMany(g => g.components.ToList()).OfType<MonoBehaviour>().Where(b => b.live).ToList();
+        static List<MonoBehaviour> LiveBehaviours()
+        {
+            if (liveBehaviours.version != version)
+                liveBehaviours = (version, objects.SelectMany(g => g.components).OfType<MonoBehaviour>().Where(b => b.live).ToList());
+            return liveBehaviours.list;
+        }
 
         // ---- activation ----
 
         internal static void Refresh(GameObject go)
         {
+            version++;
             if (deferring > 0 || go.destroyed) return;
             foreach (Component c in go.components.ToList()) RefreshComponent(c);
             foreach (Transform child in go.transform.children.ToList()) Refresh(child.gameObject);
@@ -83,6 +91,7 @@ namespace UnityEngine
 
         internal static void RefreshComponent(Component c)
         {
+            version++;
             if (deferring > 0 || c.destroyed) return;
             bool active = c.gameObject.activeInHierarchy;
             if (active && !c.awoken)
@@ -214,6 +223,7 @@ namespace UnityEngine
         internal static void DestroyNow(Object obj)
         {
             if (Object.IsNull(obj)) return;
+            version++;
             if (obj is GameObject go)
             {
                 foreach (Transform child in go.transform.children.ToList()) DestroyNow(child.gameObject);
@@ -246,7 +256,7 @@ namespace UnityEngine
         internal static void Clear(bool all)
         {
             foreach (GameObject go in objects.Where(g => g.transform.parent == null && (all || !g.dontDestroyOnLoad)).ToList()) DestroyNow(go);
-            if (all) { objects.Clear(); coroutines.Clear(); invokes.Clear(); toDestroy.Clear(); pendingScene = null; frame = 0; }
+            if (all) { objects.Clear(); version++; coroutines.Clear(); invokes.Clear(); toDestroy.Clear(); pendingScene = null; frame = 0; }
         }
 
         // ---- finding ----
