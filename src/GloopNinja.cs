@@ -1210,7 +1210,7 @@ public class GloopNinja : MonoBehaviour
 		}
 
 		Vector3 curScreenPoint = new Vector3(screenX, screenY, screenSpace.z);
-		Vector3 curPosition = Camera.main.ScreenToWorldPoint(curScreenPoint + offset);
+		Vector3 curPosition = Camera.main.ScreenToWorldPoint(curScreenPoint) + offset;
 
 		tapObject.transform.position = curPosition;
 		var local = tapObject.transform.localPosition;
