@@ -184,7 +184,10 @@ public static class Scenes
         Host.Set(game, "killsText", Ui("Kills", ui.transform, typeof(TextMeshProUGUI)).GetComponent<TextMeshProUGUI>());
         Host.Set(game, "killsText2", Ui("KillsLabel", ui.transform, typeof(TextMeshProUGUI)).GetComponent<TextMeshProUGUI>());
         Host.Set(game, "UI", ui);
-        Host.Set(game, "bar_fill", Ui("BarFill", ui.transform));
+        var barFill = (RectTransform)Ui("BarFill", ui.transform).transform;
+        barFill.anchorMin = Vector2.zero;
+        barFill.anchorMax = Vector2.one;
+        Host.Set(game, "bar_fill", barFill.gameObject);
         Host.Set(game, "speechBubble", bubble);
         Host.Set(game, "guard", guard);
         Host.Set(game, "guardModel", guardModel);

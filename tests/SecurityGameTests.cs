@@ -62,7 +62,8 @@ public class SecurityGameTests : GameTest
         // The first thief is left at the truck: the bar shrinks by a tenth once a second.
         Assert.True(Host.RunUntil(() => Alive().Length > 0, 5f));
         var victim = Alive()[0];
-        Assert.True(Host.RunUntil(() => { ClickOne(victim); return bar.anchorMin.x < 0.15f; }, 15f));
+        Assert.Equal(0f, bar.anchorMin.x);
+        Assert.True(Host.RunUntil(() => { ClickOne(victim); return bar.anchorMin.x > 0.05f; }, 15f));
         float firstHit = Time.time;
         Assert.True(Host.RunUntil(() => { ClickOne(victim); return bar.anchorMin.x > 0.15f; }, 3f));
         Assert.Equal(1f, Time.time - firstHit, 1);
