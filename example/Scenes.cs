@@ -186,7 +186,7 @@ public static class Scenes
         Host.Set(game, "UI", ui);
         var barFill = (RectTransform)Ui("BarFill", ui.transform).transform;
         barFill.anchorMin = Vector2.zero;
-        barFill.anchorMax = Vector2.one;
+        barFill.anchorMax = new Vector2(1, 1);
         Host.Set(game, "bar_fill", barFill.gameObject);
         Host.Set(game, "speechBubble", bubble);
         Host.Set(game, "guard", guard);

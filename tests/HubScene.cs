@@ -85,7 +85,7 @@ public static class HubScene
         foreach (var (name, position) in new[] { ("Consigner", new Vector3(-21.5f, 0, 12)), ("Classifier", new Vector3(0, 0, 12.1f)), ("Packer", new Vector3(4, 0, 12.5f)) })
         {
             var character = Anim(name);
-            character.AddComponent<Rigidbody>().useGravity = false;
+            character.AddComponent<Rigidbody>();
             character.transform.position = position;
             Anim(name + "Hop", character.transform);
         }

@@ -12,7 +12,6 @@ namespace UnityEngine
     {
         public bool orthographic { get; set; } = true;
         public float orthographicSize { get; set; } = 5f;
-        public float fieldOfView { get; set; } = 60f;
 
         static (int version, Camera camera) mainCamera = (-1, null);
         public static Camera main
@@ -93,13 +92,9 @@ namespace UnityEngine
     public class AudioClip : Object
     {
         public float length { get; private set; }
-        public int samples { get; private set; }
-        public int frequency { get; private set; }
-        public int channels { get; private set; }
         public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream) => new AudioClip
         {
-            name = name, samples = lengthSamples, channels = channels, frequency = frequency,
-            length = frequency > 0 ? (float)lengthSamples / frequency : 0f
+            name = name, length = frequency > 0 ? (float)lengthSamples / frequency : 0f
         };
     }
 
@@ -110,10 +105,8 @@ namespace UnityEngine
         double started;
         public AudioClip clip { get; set; }
         public float volume { get; set; } = 1f;
-        public float pitch { get; set; } = 1f;
         public bool mute { get; set; }
         public bool loop { get; set; }
-        public bool playOnAwake { get; set; } = true;
 
         public bool isPlaying => playing && !paused && clip != null && (loop || clip.length <= 0f || Time.realNow - started < clip.length);
 
@@ -124,7 +117,6 @@ namespace UnityEngine
         }
         public void Stop() { playing = false; paused = false; }
         public void Pause() => paused = true;
-        public void UnPause() => paused = false;
         public void PlayOneShot(AudioClip clip, float volumeScale = 1f)
         {
             if (clip != null) StandIn.Host.played.Add((this, clip));
@@ -169,8 +161,6 @@ namespace UnityEngine
 
         public void SetFloat(string name, float value) => properties[name] = value;
         public float GetFloat(string name) => properties.TryGetValue(name, out var v) && v is float f ? f : 0f;
-        public void SetColor(string name, Color value) => properties[name] = value;
-        public Color GetColor(string name) => properties.TryGetValue(name, out var v) && v is Color c ? c : Color.white;
         public void SetTextureOffset(string name, Vector2 value) => properties[name + "_ST"] = value;
         public Vector2 GetTextureOffset(string name) => properties.TryGetValue(name + "_ST", out var v) && v is Vector2 o ? o : Vector2.zero;
     }
@@ -184,10 +174,8 @@ namespace UnityEngine
             get => mats.Length > 0 ? mats[0] : null;
             set { if (mats.Length == 0) mats = new Material[1]; mats[0] = value; }
         }
-        public Material sharedMaterial { get => material; set => material = value; }
         /// <summary>A copy of the array, as in Unity; assign it back to change the materials.</summary>
         public Material[] materials { get => (Material[])mats.Clone(); set => mats = (Material[])value.Clone(); }
-        public Material[] sharedMaterials { get => materials; set => materials = value; }
     }
 
     public class MeshRenderer : Renderer { }
@@ -277,7 +265,6 @@ namespace UnityEngine
         double startedAt;
 
         public void AddClip(AnimationClip clip, string newName) => clips[newName] = clip;
-        public AnimationClip GetClip(string name) => clips.TryGetValue(name, out var c) ? c : null;
         public bool Play(string animation)
         {
             if (!clips.TryGetValue(animation, out current)) return false;

@@ -15,26 +15,6 @@ namespace UnityEngine
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
 
-    public sealed class WaitForSecondsRealtime : YieldInstruction
-    {
-        internal readonly float seconds;
-        public WaitForSecondsRealtime(float time) { seconds = time; }
-    }
-
-    public sealed class WaitForEndOfFrame : YieldInstruction { }
-
-    public sealed class WaitUntil : YieldInstruction
-    {
-        internal readonly Func<bool> predicate;
-        public WaitUntil(Func<bool> predicate) { this.predicate = predicate; }
-    }
-
-    public sealed class WaitWhile : YieldInstruction
-    {
-        internal readonly Func<bool> predicate;
-        public WaitWhile(Func<bool> predicate) { this.predicate = predicate; }
-    }
-
     /// <summary>A running coroutine: yield null or any plain value waits a frame, WaitForSeconds waits game time.</summary>
     public sealed class Coroutine : YieldInstruction
     {
@@ -55,17 +35,13 @@ namespace UnityEngine
 
         internal bool Finished => stopped || done;
 
-        internal bool Ready(bool endOfFrame)
+        internal bool Ready()
         {
-            if (waitOn is WaitForEndOfFrame) return endOfFrame;
-            if (endOfFrame || World.frame <= yieldFrame) return false;
+            if (World.frame <= yieldFrame) return false;
             switch (waitOn)
             {
                 case WaitForSeconds _: return Time.now >= resumeAt - 1e-6;
-                case WaitForSecondsRealtime _: return Time.realNow >= resumeAt - 1e-6;
                 case Coroutine c: return c.Finished;
-                case WaitUntil u: return u.predicate();
-                case WaitWhile w: return !w.predicate();
                 default: return true;
             }
         }
@@ -89,7 +65,6 @@ namespace UnityEngine
                 waitOn = y;
                 yieldFrame = World.frame;
                 if (y is WaitForSeconds s) resumeAt = Time.now + s.seconds;
-                if (y is WaitForSecondsRealtime r) resumeAt = Time.realNow + r.seconds;
                 return;
             }
         }
@@ -99,28 +74,19 @@ namespace UnityEngine
     {
         internal static double now, realNow;
         public static float time => (float)now;
-        public static double timeAsDouble => now;
         public static float deltaTime { get; internal set; }
         public static float unscaledDeltaTime { get; internal set; }
-        public static float unscaledTime => (float)realNow;
-        public static float realtimeSinceStartup => (float)realNow;
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float timeScale { get; set; } = 1f;
-        public static int frameCount => World.frame;
     }
 
     public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
 
     public struct Touch
     {
-        public int fingerId { get; set; }
         public Vector2 position { get; set; }
-        public Vector2 deltaPosition { get; set; }
         public TouchPhase phase { get; set; }
-        public int tapCount { get; set; }
     }
-
-    public enum KeyCode { None, Escape = 27, Space = 32, Return = 13 }
 
     public static class Input
     {
@@ -132,9 +98,6 @@ namespace UnityEngine
         public static bool GetMouseButtonUp(int button) => up[button];
         public static int touchCount => touchList.Count;
         public static Touch GetTouch(int index) => touchList[index];
-        public static Touch[] touches => touchList.ToArray();
-        public static bool GetKeyDown(KeyCode key) => false;
-        public static bool GetKey(KeyCode key) => false;
 
         internal static void Reset()
         {
@@ -151,15 +114,11 @@ namespace UnityEngine
     }
 
     public enum CursorMode { Auto, ForceSoftware }
-    public enum CursorLockMode { None, Locked, Confined }
 
     public static class Cursor
     {
         public static bool visible { get; set; } = true;
-        public static CursorLockMode lockState { get; set; }
-        /// <summary>The texture last set; null for the system cursor.</summary>
-        public static Texture2D current { get; private set; }
-        public static void SetCursor(Texture2D texture, Vector2 hotspot, CursorMode cursorMode) => current = texture;
+        public static void SetCursor(Texture2D texture, Vector2 hotspot, CursorMode cursorMode) { }
     }
 
     public static class Debug
@@ -176,8 +135,6 @@ namespace UnityEngine
         }
         public static void Log(object message) => Write(message?.ToString() ?? "Null");
         public static void Log(object message, Object context) => Log(message);
-        public static void LogFormat(string format, params object[] args) => Log(string.Format(format, args));
-        public static void LogWarning(object message) => Write("Warning: " + message);
         public static void LogError(object message) => Write("Error: " + message);
         public static void LogException(Exception e)
         {

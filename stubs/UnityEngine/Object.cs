@@ -164,8 +164,6 @@ namespace UnityEngine
 
         public static GameObject[] FindGameObjectsWithTag(string tag) =>
             World.objects.Where(g => g.activeInHierarchy && g.tag == tag).ToArray();
-        public static GameObject FindWithTag(string tag) => FindGameObjectsWithTag(tag).FirstOrDefault();
-        public static GameObject FindGameObjectWithTag(string tag) => FindWithTag(tag);
     }
 
     public class Component : Object
@@ -217,13 +215,8 @@ namespace UnityEngine
         public void StopCoroutine(Coroutine routine) { if (routine != null) routine.stopped = true; }
         public void StopCoroutine(IEnumerator routine) => World.StopCoroutines(this, c => c.root == routine);
         public void StopCoroutine(string methodName) => World.StopCoroutines(this, c => c.methodName == methodName);
-        public void StopAllCoroutines() => World.StopCoroutines(this, c => true);
 
-        public void Invoke(string methodName, float time) => World.invokes.Add(new World.Invocation(this, methodName, time, -1f));
-        public void InvokeRepeating(string methodName, float time, float repeatRate) => World.invokes.Add(new World.Invocation(this, methodName, time, repeatRate));
-        public void CancelInvoke() => World.invokes.RemoveAll(i => i.owner == this);
-        public void CancelInvoke(string methodName) => World.invokes.RemoveAll(i => i.owner == this && i.method == methodName);
-        public bool IsInvoking(string methodName) => World.invokes.Any(i => i.owner == this && i.method == methodName);
+        public void Invoke(string methodName, float time) => World.invokes.Add(new World.Invocation(this, methodName, time));
 
         public static void print(object message) => Debug.Log(message);
     }
@@ -259,8 +252,6 @@ namespace UnityEngine
         public Transform root => parentTransform == null ? this : parentTransform.root;
         public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
-        public int GetSiblingIndex() => parentTransform == null ? 0 : parentTransform.children.IndexOf(this);
-        public bool IsChildOf(Transform t) { for (Transform p = this; p != null; p = p.parentTransform) if (p == t) return true; return false; }
         public IEnumerator GetEnumerator() => children.ToList().GetEnumerator();
 
         /// <summary>Finds a child, including an inactive one, by name or by a path such as "A/B".</summary>
@@ -292,9 +283,6 @@ namespace UnityEngine
         }
         public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
         public Vector3 lossyScale => parentTransform == null ? localScl : Vector3.Scale(parentTransform.lossyScale, localScl);
-        public Vector3 forward => rotation * Vector3.forward;
-        public Vector3 right => rotation * Vector3.right;
-        public Vector3 up => rotation * Vector3.up;
 
         public Vector3 TransformPoint(Vector3 p)
         {
@@ -307,7 +295,6 @@ namespace UnityEngine
             Vector3 v = Quaternion.Inverse(localRot) * (inParent - localPos);
             return new Vector3(Div(v.x, localScl.x), Div(v.y, localScl.y), Div(v.z, localScl.z));
         }
-        public Vector3 TransformDirection(Vector3 d) => rotation * d;
 
         public void LookAt(Transform target) => LookAt(target.position);
         public void LookAt(Vector3 worldPosition)
@@ -315,8 +302,6 @@ namespace UnityEngine
             Vector3 d = worldPosition - position;
             if (d.sqrMagnitude > 1e-10f) rotation = Quaternion.LookRotation(d, Vector3.up);
         }
-        public void Translate(Vector3 translation) => localPos += translation;
-        public void Rotate(Vector3 eulers) => localRot = localRot * Quaternion.Euler(eulers);
 
         /// <summary>Gives a GameObject a RectTransform in place of its Transform, keeping its place.</summary>
         internal static RectTransform MakeRect(GameObject go)
@@ -343,8 +328,5 @@ namespace UnityEngine
     {
         public Vector2 anchorMin = new Vector2(0.5f, 0.5f);
         public Vector2 anchorMax = new Vector2(0.5f, 0.5f);
-        public Vector2 anchoredPosition;
-        public Vector2 sizeDelta = new Vector2(100, 100);
-        public Vector2 pivot = new Vector2(0.5f, 0.5f);
     }
 }

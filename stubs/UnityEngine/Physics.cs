@@ -64,33 +64,18 @@ namespace UnityEngine
     /// <summary>Takes no part in raycasts or contacts here.</summary>
     public class TerrainCollider : Collider { }
 
-    public enum ForceMode { Force = 0, Acceleration = 5, Impulse = 1, VelocityChange = 2 }
-
+    /// <summary>A body of mass 1 without gravity or drag.</summary>
     public class Rigidbody : Component
     {
-        public Vector3 velocity { get; set; }
-        public float mass { get; set; } = 1f;
-        public float drag { get; set; }
+        Vector3 velocity;
         public bool isKinematic { get; set; }
-        public bool useGravity { get; set; } = true;
 
-        /// <summary>A force acts over one fixed step; the object then moves with its velocity (no gravity).</summary>
-        public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
-        {
-            switch (mode)
-            {
-                case ForceMode.Force: velocity += force * Time.fixedDeltaTime / mass; break;
-                case ForceMode.Acceleration: velocity += force * Time.fixedDeltaTime; break;
-                case ForceMode.Impulse: velocity += force / mass; break;
-                default: velocity += force; break;
-            }
-        }
+        /// <summary>A force acts over one fixed step; the object then moves with its velocity.</summary>
+        public void AddForce(Vector3 force) => velocity += force * Time.fixedDeltaTime;
 
         internal void Move(float dt)
         {
-            if (isKinematic) return;
-            transform.position += velocity * dt;
-            if (drag > 0f) velocity *= Math.Max(0f, 1f - drag * dt);
+            if (!isKinematic) transform.position += velocity * dt;
         }
     }
 
@@ -99,16 +84,13 @@ namespace UnityEngine
         public Collider collider { get; internal set; }
         public GameObject gameObject => collider.gameObject;
         public Transform transform => collider.transform;
-        public Rigidbody rigidbody => collider.attachedRigidbody;
     }
 
     public struct RaycastHit
     {
         public Collider collider { get; internal set; }
         public float distance { get; internal set; }
-        public Vector3 point { get; internal set; }
         public Transform transform => collider == null ? null : collider.transform;
-        public Rigidbody rigidbody => collider == null ? null : collider.attachedRigidbody;
     }
 
     public static class Physics
@@ -134,7 +116,7 @@ namespace UnityEngine
                 if (c.bounds.IntersectRay(ray, out float d) && d <= maxDistance && d < best)
                 {
                     best = d;
-                    hitInfo = new RaycastHit { collider = c, distance = d, point = ray.GetPoint(d) };
+                    hitInfo = new RaycastHit { collider = c, distance = d };
                 }
             return hitInfo.collider != null;
         }
@@ -189,14 +171,13 @@ namespace UnityEngine
             if (body != null && body.gameObject != self.gameObject) World.SendToObject(body.gameObject, message, arg);
         }
 
-        /// <summary>OnMouseEnter, Over, Exit, Down, Drag, Up and UpAsButton from the main camera's ray under the mouse.</summary>
+        /// <summary>OnMouseOver, Exit, Down, Drag and Up from the main camera's ray under the mouse.</summary>
         internal static void MouseMessages()
         {
             Camera cam = Camera.main;
             GameObject now = null;
             if (cam != null && Raycast(cam.ScreenPointToRay(Input.mousePosition), out RaycastHit hit)) now = hit.collider.gameObject;
             if (hovered != null && hovered != now) World.SendToObject(hovered, "OnMouseExit");
-            if (now != null && now != hovered) World.SendToObject(now, "OnMouseEnter");
             hovered = now;
             if (now != null) World.SendToObject(now, "OnMouseOver");
             if (Input.GetMouseButtonDown(0) && now != null) { pressed = now; World.SendToObject(now, "OnMouseDown"); }
@@ -204,7 +185,6 @@ namespace UnityEngine
             if (Input.GetMouseButtonUp(0) && pressed != null)
             {
                 World.SendToObject(pressed, "OnMouseUp");
-                if (pressed == now) World.SendToObject(pressed, "OnMouseUpAsButton");
                 pressed = null;
             }
         }
@@ -218,20 +198,11 @@ namespace UnityEngine.AI
     {
         Vector3? target;
         public float speed { get; set; } = 3.5f;
-        public float stoppingDistance { get; set; }
-        public bool isStopped { get; set; }
-        public Vector3 velocity { get; private set; }
         public Vector3 destination { get => target ?? transform.position; set => target = value; }
-        public bool SetDestination(Vector3 target) { destination = target; return true; }
-        public bool hasPath => target.HasValue;
-        public float remainingDistance => target.HasValue ? Vector3.Distance(transform.position, target.Value) : 0f;
 
         internal void Move(float dt)
         {
-            if (!target.HasValue || isStopped || remainingDistance <= stoppingDistance) { velocity = Vector3.zero; return; }
-            Vector3 before = transform.position;
-            transform.position = Vector3.MoveTowards(before, target.Value, speed * dt);
-            velocity = dt > 0f ? (transform.position - before) / dt : Vector3.zero;
+            if (target.HasValue) transform.position = Vector3.MoveTowards(transform.position, target.Value, speed * dt);
         }
     }
 }

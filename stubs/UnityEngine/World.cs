@@ -27,8 +27,8 @@ namespace UnityEngine
         internal sealed class Invocation
         {
             internal readonly MonoBehaviour owner; internal readonly string method;
-            internal double at; internal readonly float repeat; internal readonly int frameAdded = frame;
-            internal Invocation(MonoBehaviour o, string m, float delay, float r) { owner = o; method = m; at = Time.now + delay; repeat = r; }
+            internal readonly double at; internal readonly int frameAdded = frame;
+            internal Invocation(MonoBehaviour o, string m, float delay) { owner = o; method = m; at = Time.now + delay; }
         }
 
         internal static void Register(GameObject go) { objects.Add(go); version++; }
@@ -139,13 +139,13 @@ namespace UnityEngine
             foreach (Coroutine co in coroutines.Where(c => c.owner == owner && which(c))) co.stopped = true;
         }
 
-        static void RunCoroutines(bool endOfFrame)
+        static void RunCoroutines()
         {
             foreach (Coroutine co in coroutines.ToList())
             {
                 if (co.Finished) continue;
                 if (co.owner.destroyed || !co.owner.gameObject.activeInHierarchy) { co.stopped = true; continue; }
-                if (co.Ready(endOfFrame)) co.Step();
+                if (co.Ready()) co.Step();
             }
             coroutines.RemoveAll(c => c.Finished);
         }
@@ -155,7 +155,7 @@ namespace UnityEngine
             foreach (Invocation inv in invokes.ToList())
             {
                 if (inv.frameAdded >= frame || Time.now < inv.at - 1e-6) continue;
-                if (inv.repeat < 0f) invokes.Remove(inv); else inv.at += Math.Max(inv.repeat, 1e-4f);
+                invokes.Remove(inv);
                 if (inv.owner.destroyed) continue;
                 MethodInfo m = FindMethod(inv.owner.GetType(), inv.method, null);
                 if (m == null) { Debug.LogError("Trying to Invoke method: " + inv.owner.GetType().Name + "." + inv.method + " couldn't be called."); continue; }
@@ -178,11 +178,10 @@ namespace UnityEngine
                 if (b.live) Send(b, "Update");
             }
             RunInvokes();
-            RunCoroutines(false);
+            RunCoroutines();
             foreach (GameObject go in objects.ToList())
                 foreach (Animation a in go.components.OfType<Animation>().ToList()) a.Sample();
             foreach (MonoBehaviour b in LiveBehaviours()) if (b.started) Send(b, "LateUpdate");
-            RunCoroutines(true);
             EndOfFrame();
         }
 
@@ -302,7 +301,7 @@ namespace UnityEngine
             if (source.transform is RectTransform sr)
             {
                 var r = Transform.MakeRect(copy);
-                r.anchorMin = sr.anchorMin; r.anchorMax = sr.anchorMax; r.anchoredPosition = sr.anchoredPosition; r.sizeDelta = sr.sizeDelta; r.pivot = sr.pivot;
+                r.anchorMin = sr.anchorMin; r.anchorMax = sr.anchorMax;
             }
             copy.transform.CopyPlacement(source.transform);
             map[source] = copy;
