@@ -120,36 +120,6 @@ public class ProgressWindowTests : FreshStoreTest
 
     // The first start in Security_Game: the start window's skip opens the window with the introduction, and 51 starts the guard in place.
     [Fact]
-    public void IntroductionOnFirstStartAndScenario51ContinuesInPlace()
-    {
-        Scenes.Register(security: Scenes.SecurityGame);
-        Host.LoadScene("Security_Game");
-        Host.Step();
-        Global.Instance.ScreenName = "Sam";
-        Find<LoginScript>().CheckSkip();
-        var window = Find<DragUIScript>();
-        var intro = Host.Get<GameObject>(window, "textIntroduction");
-        Assert.True(intro.activeSelf);
-        Assert.StartsWith("Hey there, Sam!", Host.Get<TMPro.TextMeshProUGUI>(window, "textIntroduction_text").text);
-        Assert.Equal(0f, window.DisableButton.transform.localScale.x);
-        Host.Run(1f);
-        Assert.True(Paused);
-
-        Find<Progress3_Content>().ClickScenarioButton(51);
-        Assert.False(Paused);
-        Assert.False(Global.Instance.progressWindowSkipToFirstGame_Security);
-        Assert.True(Host.RunUntil(() => GameObject.Find("SpeechBubble") != null, 3f, Coarse));
-        Assert.Equal("Security_Game", Scene);
-        Assert.Equal(new Vector2(0, 1), Anchor);
-        Assert.Equal(1f, window.DisableButton.transform.localScale.x);
-
-        window.CloseTextIntroduction();
-        Assert.False(intro.activeSelf);
-        Assert.Equal("confirm", LastSound);
-        Assert.Empty(Host.Errors);
-    }
-
-    [Fact]
     public void SlideButtonsWaitForTheSlideAndTheGameAndAnEarlyCloseNeverPauses()
     {
         StartMain();

@@ -187,7 +187,9 @@ public class SecurityGameTests : GameTest
         var window = Object.FindObjectOfType<DragUIScript>();
         Assert.True(Host.RunUntil(() => window.IsOpen() && Global.Instance._PAUSED, 5f, 0.1f));
         Assert.False(startWindow.activeSelf);
-        Assert.True(Host.Get<GameObject>(window, "textIntroduction").activeSelf);
+        var intro = Host.Get<GameObject>(window, "textIntroduction");
+        Assert.True(intro.activeSelf);
+        Assert.StartsWith("Hey there, security-start!", Host.Get<TextMeshProUGUI>(window, "textIntroduction_text").text);
         Assert.Equal(0f, window.DisableButton.transform.localScale.x);
 
         // Scenario 51 there closes the window and goes on in this scene at the guard.
@@ -197,6 +199,9 @@ public class SecurityGameTests : GameTest
         Assert.True(Host.RunUntil(() => bubble.transform.Find("Text").GetComponent<TextMeshProUGUI>().text.StartsWith("G'evening"), 5f, 0.1f));
         Assert.Same(game, Object.FindObjectOfType<SecurityGame>());
         Assert.Equal(1f, window.DisableButton.transform.localScale.x);
+        window.CloseTextIntroduction();
+        Assert.False(intro.activeSelf);
+        Assert.Equal(AudioManager.Instance.confirm, Host.Played.Last().clip);
         Assert.Empty(Host.Errors);
     }
 }
