@@ -26,7 +26,7 @@ static class Program
         if (!Host.RunUntil(() => SceneManager.GetActiveScene().name == "Security_Game", 10f)) return Fail("no Security_Game");
 
         // The guard's lines show in his speech bubble; the host prints each new one.
-        var bubble = UnityEngine.Object.FindObjectsOfType<Transform>().First(t => t.name == "GameCanvas").Find("SpeechBubble/Text").GetComponent<TMPro.TextMeshProUGUI>();
+        var bubble = GameObject.Find("GameCanvas").transform.Find("SpeechBubble/Text").GetComponent<TMPro.TextMeshProUGUI>();
         string said = "";
         Host.RunUntil(() =>
         {

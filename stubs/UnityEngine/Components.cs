@@ -14,15 +14,8 @@ namespace UnityEngine
         public float orthographicSize { get; set; } = 5f;
 
         static (int version, Camera camera) mainCamera = (-1, null);
-        public static Camera main
-        {
-            get
-            {
-                if (mainCamera.version != World.version)
-                    mainCamera = (World.version, World.FindAll(typeof(Camera)).Cast<Camera>().FirstOrDefault(c => c.enabled && c.CompareTag("MainCamera")));
-                return mainCamera.camera;
-            }
-        }
+        public static Camera main => World.Cached(ref mainCamera,
+            () => World.FindAll(typeof(Camera)).Cast<Camera>().FirstOrDefault(c => c.enabled && c.CompareTag("MainCamera")));
 
         float UnitsPerPixel => 2f * orthographicSize / Screen.height;
 

@@ -100,13 +100,8 @@ namespace UnityEngine
         static GameObject hovered, pressed;
 
         static (int version, List<Collider> list) liveColliders = (-1, null);
-        static List<Collider> Live()
-        {
-            if (liveColliders.version != World.version)
-                liveColliders = (World.version, World.objects.Where(g => g.activeInHierarchy)
-                    .SelectMany(g => g.components.OfType<Collider>()).Where(c => c.enabled && c.Solid && !c.destroyed).ToList());
-            return liveColliders.list;
-        }
+        static List<Collider> Live() => World.Cached(ref liveColliders, () => World.objects.Where(g => g.activeInHierarchy)
+            .SelectMany(g => g.components.OfType<Collider>()).Where(c => c.enabled && c.Solid && !c.destroyed).ToList());
 
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity)
         {
@@ -149,12 +144,18 @@ namespace UnityEngine
                     (live[i].isTrigger || live[j].isTrigger ? nowTriggers : nowContacts).Add((live[i], live[j]));
                 }
 
-            foreach (var p in nowTriggers) Both(p, triggers.Contains(p) ? "OnTriggerStay" : "OnTriggerEnter", false);
-            foreach (var p in triggers.Where(p => !nowTriggers.Contains(p) && live.Contains(p.Item1) && live.Contains(p.Item2)).ToList()) Both(p, "OnTriggerExit", false);
-            foreach (var p in nowContacts) Both(p, contacts.Contains(p) ? "OnCollisionStay" : "OnCollisionEnter", true);
-            foreach (var p in contacts.Where(p => !nowContacts.Contains(p) && live.Contains(p.Item1) && live.Contains(p.Item2)).ToList()) Both(p, "OnCollisionExit", true);
-            triggers.Clear(); triggers.UnionWith(nowTriggers);
-            contacts.Clear(); contacts.UnionWith(nowContacts);
+            var stillLive = new HashSet<Collider>(live);
+            Report(triggers, nowTriggers, stillLive, "OnTrigger", false);
+            Report(contacts, nowContacts, stillLive, "OnCollision", true);
+        }
+
+        /// <summary>Enter for a new pair, Stay for a kept one, Exit for one that parted while both stayed live.</summary>
+        static void Report(HashSet<(Collider, Collider)> before, HashSet<(Collider, Collider)> now, HashSet<Collider> live, string kind, bool collision)
+        {
+            foreach (var p in now) Both(p, kind + (before.Contains(p) ? "Stay" : "Enter"), collision);
+            foreach (var p in before.Where(p => !now.Contains(p) && live.Contains(p.Item1) && live.Contains(p.Item2)).ToList()) Both(p, kind + "Exit", collision);
+            before.Clear();
+            before.UnionWith(now);
         }
 
         static void Both((Collider a, Collider b) p, string message, bool collision)

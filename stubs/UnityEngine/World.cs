@@ -72,12 +72,15 @@ namespace UnityEngine
                 if (c is MonoBehaviour && c.live) Send(c, name, arg);
         }
 
-        static List<MonoBehaviour> LiveBehaviours()
+        /// <summary>The value kept in the slot, made again once the world has changed since.</summary>
+        internal static T Cached<T>(ref (int version, T value) slot, Func<T> make)
         {
-            if (liveBehaviours.version != version)
-                liveBehaviours = (version, objects.SelectMany(g => g.components).OfType<MonoBehaviour>().Where(b => b.live).ToList());
-            return liveBehaviours.list;
+            if (slot.version != version) slot = (version, make());
+            return slot.value;
         }
+
+        static List<MonoBehaviour> LiveBehaviours() =>
+            Cached(ref liveBehaviours, () => objects.SelectMany(g => g.components).OfType<MonoBehaviour>().Where(b => b.live).ToList());
 
         // ---- activation ----
 
