@@ -29,9 +29,16 @@ public class LoginScript : MonoBehaviour {
 		GlobalMethods.Instance.DisableProgressWindowClose ();
 	}
 
-	//The first level, from the progress window: the camera jumps to the guard at the gate house
+	//The first level, from the progress window: as SecurityGame.ContinueAfterStartGame, no replay and
+	//the window can be closed again; the camera jumps to the guard at the gate house (an older hub moves its own)
 	public void ContinueFirstLevel () {
+		Global.Instance.LevelReplay = false;
+		GlobalMethods.Instance.EnableProgressWindowClose ();
+
 		InteractionScriptMouse hub = FindObjectOfType<InteractionScriptMouse> ();
+		if (hub == null) {
+			return;
+		}
 		hub.anim.enabled = true;
 		hub.anim.SetInteger ("MoveCamera", 6);
 		hub.anim.SetTrigger ("JumpGuard");

@@ -2,10 +2,11 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// The progress window's clock: the time played, refreshed every frame while updating is on.
+/// The progress window's clock: the time played, refreshed every frame while updating is on
+/// (from the start, however the window is brought down).
 /// </summary>
 public class Progress_Time : MonoBehaviour {
-	private bool _update;
+	private bool _update = true;
 
 	public void SetUpdate (bool eval) {
 		_update = eval;

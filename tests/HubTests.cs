@@ -182,6 +182,43 @@ public class HubTests : GameTest
     }
 
     [Fact]
+    public void FirstLevelLeavesTheWindowClosableAndNoReplay()
+    {
+        HubScene.Register();
+        Host.LoadScene("Main");
+        Host.Run(1.5f);
+        Global.Instance.saveScore(51, 40, 2, 30, false);         // stars on 51 from an earlier play
+        Object.FindObjectOfType<Progress3_Content>().ClickScenarioButton(51);
+        Assert.True(Until(() => HubScene.Outlined(4), 10f));
+        var window = Object.FindObjectOfType<DragUIScript>();
+        window.DragDownButton();
+        Assert.True(Until(() => window.IsOpen() && Global.Instance._PAUSED, 2f));
+        Assert.Equal(1f, window.DisableButton.transform.localScale.x);
+
+        // 52, never played, starts with the guard's intro, not as a replay.
+        Object.FindObjectOfType<Progress3_Content>().ClickScenarioButton(52);
+        Assert.True(Until(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "Security_Game", 5f));
+        var bubble = GameObject.Find("GameCanvas").transform.Find("SpeechBubble/Text").GetComponent<TextMeshProUGUI>();
+        Assert.True(Until(() => bubble.text.StartsWith("G'evening"), 5f));
+        Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
+    public void OlderHubStartsTheFirstLevelThroughTheLoginSkip()
+    {
+        HubScene.Register(typeof(InteractionScript));
+        Host.LoadScene("Main");
+        Assert.True(Until(() => HubScene.Parts["MainMenu"].activeSelf, 5f));
+        Object.FindObjectOfType<InteractionScript>().StartGame();
+        var window = Object.FindObjectOfType<DragUIScript>();
+        Assert.True(Until(() => window.IsOpen(), 5f));
+        Object.FindObjectOfType<Progress3_Content>().ClickScenarioButton(51);
+        Assert.True(Until(() => !window.IsOpen(), 5f));
+        Assert.Equal(1f, window.DisableButton.transform.localScale.x);
+        Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
     public void OlderHubClickChainLeadsIntoRoundTwo()
     {
         HubScene.Register(typeof(InteractionScript));

@@ -105,6 +105,7 @@ public class InterfaceTests : FreshStoreTest
         var window = Find<DragUIScript>();
         window.DragDownButton();
         Assert.True(Host.RunUntil(() => Paused, 1f));
+        Assert.Equal("00:09", Find<Progress_Time>().GetComponent<Text>().text);   // the window's clock, though nothing opened it before
         string time = clock.text;
         Vector3 at = thief.position;
         Assert.Equal(Color.blue, marker.color);
