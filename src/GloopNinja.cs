@@ -1095,8 +1095,6 @@ public class GloopNinja : MonoBehaviour
 		{
 			Touch touch = Input.GetTouch(0);
 
-			timestamp += Time.deltaTime;
-
 			switch (touch.phase)
 			{
 				case TouchPhase.Began:

@@ -115,13 +115,13 @@ public class GloopObject : MonoBehaviour
         originalBoxCollider = b.size;
         originalBoxColliderTransform = b.center.x;
 
+        // Stored before any Reset(true), which moves Parent back to this position.
+        ParentOriginalpos = Parent.transform.localPosition;
+
         Reset();
         RandomizeLiquidColor();
 
         GetAllObjects();
-
-        // Stored before any Reset(true), which moves Parent back to this position.
-        ParentOriginalpos = Parent.transform.localPosition;
 
         // The parent's collider stays off until the first drop re-enables it.
         gameObject.transform.parent.gameObject.GetComponent<BoxCollider>().enabled = false;

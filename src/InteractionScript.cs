@@ -45,10 +45,9 @@ public class InteractionScript : MonoBehaviour {
 
     public bool AnimatorIsPlaying(Animator animator)
     {
-        // True while the length of layer 0's state is still greater than its normalized time; a
-        // looping state keeps growing normalizedTime past 1.
-        return animator.GetCurrentAnimatorStateInfo(0).length >
-               animator.GetCurrentAnimatorStateInfo(0).normalizedTime;
+        // True until layer 0's state has played one full pass; a looping state keeps growing
+        // normalizedTime past 1.
+        return animator.GetCurrentAnimatorStateInfo(0).normalizedTime < 1;
     }
 	
 	// Update is called once per frame

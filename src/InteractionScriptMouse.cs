@@ -455,10 +455,8 @@ public class InteractionScriptMouse : MonoBehaviour
 
     public bool AnimatorIsPlaying(Animator animator)
     {
-        // Compares the clip length in seconds with the normalized time in loops. For a 2 s clip,
-        // normalizedTime 1.5 gives true and 2.5 gives false, so a short clip can report playing
-        // after one full pass.
-        return animator.GetCurrentAnimatorStateInfo(0).length > animator.GetCurrentAnimatorStateInfo(0).normalizedTime;
+        // True until layer 0's state has played one full pass.
+        return animator.GetCurrentAnimatorStateInfo(0).normalizedTime < 1;
     }
 
     void CheckInput()

@@ -190,11 +190,10 @@ public class InteractionScriptMouse_backup : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// This is true while the current state's length is greater than its normalizedTime. Because it
-	/// mixes seconds with cycles, a 2 s clip counts as playing until it has looped twice.
+	/// This is true until the current state has played one full pass.
 	/// </summary>
 	public bool AnimatorIsPlaying(Animator animator){
-		return animator.GetCurrentAnimatorStateInfo(0).length > animator.GetCurrentAnimatorStateInfo(0).normalizedTime;
+		return animator.GetCurrentAnimatorStateInfo(0).normalizedTime < 1;
 	}
 
 	// Option 3: Dragging mode
@@ -507,6 +506,8 @@ public class InteractionScriptMouse_backup : MonoBehaviour {
 		GarageDoor1.SetTrigger ("Open");
 		yield return new WaitForSeconds (1.0f);
 		GarageDoor2.SetTrigger ("Open");
+		yield return new WaitForSeconds (1.5f);
+		GarageDoor3.SetTrigger ("Open");
 	}
 
 	IEnumerator CoroutinePlayBuildingAudio() { //Play audio after opening up a building

@@ -4,11 +4,11 @@ using UnityEngine.UI;
 [RequireComponent(typeof(Image))]
 public class PauseObjectExample : MonoBehaviour
 {
-    private SpriteRenderer image;
+    private Image image;
 
     private void Awake()
     {
-        image = GetComponent<SpriteRenderer>();
+        image = GetComponent<Image>();
     }
 
     /// <summary>

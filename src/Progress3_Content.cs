@@ -116,9 +116,9 @@ public class Progress3_Content : MonoBehaviour {
             fadeScr.EndScene("Int3");
         }
 
-        // Set before the id branches. Branches that stay in the current scene set it back to false
-        // so the map stays clickable.
-        _fading = true;
+        // Set for the ids that lead to a scene; any other id leaves the map clickable. Branches
+        // that stay in the current scene set it back to false.
+        _fading = id == 31 || id == 32 || id == 51 || id == 52;
 
         //start the game
         if (id == 51)

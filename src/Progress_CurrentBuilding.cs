@@ -158,8 +158,7 @@ public class Progress_CurrentBuilding : MonoBehaviour
 
 
 	/// <summary>
-	/// Called by the building buttons. It clears _fading so a new building can start a lesson
-	/// again.
+	/// Called by the building buttons.
 	/// </summary>
 	public void SetBuildingID(int eval)
 
@@ -168,8 +167,6 @@ public class Progress_CurrentBuilding : MonoBehaviour
         source.PlayOneShot(Click, volume);
 
 		_buildingID = eval;
-
-		_fading = false;
 
 		Refresh();
 

@@ -21,38 +21,41 @@ public class RayCastTest1 : MonoBehaviour
     {
         RaycastHit info;
         Ray ray = new Ray(transform.position, Vector3.down);
-        Physics.Raycast(ray, out info);
-        // If the ray hits nothing, info.collider is null and this line throws, so there must
-        // always be a collider below the object and under the mouse.
-        if (info.collider.tag == "kubus")
+        // A ray that hits nothing logs nothing.
+        if (Physics.Raycast(ray, out info))
         {
-            afstand = info.distance;
-            string obj = info.collider.gameObject.name;
-            Debug.Log("Raak " + obj + "  " + afstand);
-        }
-        else
-        {
-            afstand = info.distance; string st = info.collider.gameObject.name;
-            Debug.Log(st + "  " + afstand);
+            if (info.collider.tag == "kubus")
+            {
+                afstand = info.distance;
+                string obj = info.collider.gameObject.name;
+                Debug.Log("Raak " + obj + "  " + afstand);
+            }
+            else
+            {
+                afstand = info.distance; string st = info.collider.gameObject.name;
+                Debug.Log(st + "  " + afstand);
+            }
         }
 
 
         RaycastHit hit;
         Ray ray1 = Camera.main.ScreenPointToRay(Input.mousePosition);
         Debug.Log(Input.mousePosition);
-        Physics.Raycast(ray1, out hit);
-        if (hit.collider.tag == "kubus")
+        if (Physics.Raycast(ray1, out hit))
         {
-            afstand = hit.distance;
-            string obj = hit.collider.gameObject.name;
-            Debug.Log("Raak " + obj + "  " + afstand);
-        }
-        else
-        {
-            afstand = hit.distance;
-            string st = hit.collider.gameObject.name;
-            Debug.Log(st + "  " + afstand);
+            if (hit.collider.tag == "kubus")
+            {
+                afstand = hit.distance;
+                string obj = hit.collider.gameObject.name;
+                Debug.Log("Raak " + obj + "  " + afstand);
+            }
+            else
+            {
+                afstand = hit.distance;
+                string st = hit.collider.gameObject.name;
+                Debug.Log(st + "  " + afstand);
 
+            }
         }
     }
 }

@@ -672,10 +672,8 @@ public class SBHandler_Outside : MonoBehaviour
                 sbP.Remove();
                 sbL.Remove();
 
-                // This branch ends by deactivating the plain SB3Packer and SB3Labeller objects,
-                // while the bubbles used above were the "_Close" ones.
-                SB3Packer.SetActive(false);
-                SB3Labeller.SetActive(false);
+                SB3Packer_Close.SetActive(false);
+                SB3Labeller_Close.SetActive(false);
             }
 
             else if (building == 4)
@@ -884,8 +882,6 @@ public class SBHandler_Outside : MonoBehaviour
 
                 else if (building == 3)
                 {
-                    // The labeller and packer speak through the "_Close" bubbles, but the end of
-                    // this branch deactivates the plain SB3Packer and SB3Labeller objects.
                     SB3Labeller_Close.SetActive(true);
                     SpeechBubbleInstance sbL = SB3Labeller_Close.GetComponent<SpeechBubbleInstance>();
                     sbL.Show();
@@ -906,8 +902,8 @@ public class SBHandler_Outside : MonoBehaviour
 
                     sbP.Remove();
                     sbL.Remove();
-                    SB3Packer.SetActive(false);
-                    SB3Labeller.SetActive(false);
+                    SB3Packer_Close.SetActive(false);
+                    SB3Labeller_Close.SetActive(false);
                 }
 
                 else if (building == 4)

@@ -88,6 +88,7 @@ public class ThiefScript : MonoBehaviour {
         thisnavmesh.destination = chosen_target.transform.position;
 
 		if (this.gameObject.tag == "ThiefStrong") {
+			flashlight.SetActive (true);
 			number_4.SetActive (true);
 			number_3.SetActive (false);
 			number_2.SetActive (false);
@@ -200,7 +201,8 @@ public class ThiefScript : MonoBehaviour {
     }
 
     private void OnTriggerStay(Collider other) {
-        // Limits damage to one hit per second per thief; each hit lands 0.5 s after it starts.
+        // Limits damage to one hit per second per thief; each hit lands 0.5 s after it starts,
+        // if the thief still lives.
         if (IsAttemptingToSteal == true && IsAlive == true && Time.time >= timestamp)
         {
             timestamp = Time.time + 1.0f;
@@ -210,13 +212,19 @@ public class ThiefScript : MonoBehaviour {
 
 	IEnumerator PlayHit () {
 		yield return new WaitForSeconds (0.5f);
+		if (!IsAlive) {
+			yield break;
+		}
 		GlobalMethods.Instance.SecurityGame_DecreaseHP ();
 		hit_effect.SetActive (true);
 		hit_effect.GetComponent<ParticleSystem> ().Play ();
 	}
     private void OnTriggerExit(Collider other) {
-        // Clears the attack flag for any collider leaving, not only the truck.
-        IsAttemptingToSteal = false;
+        // Only the truck leaving ends the attack.
+        if (other.gameObject.tag == "Vehicle")
+        {
+            IsAttemptingToSteal = false;
+        }
 
     }
 

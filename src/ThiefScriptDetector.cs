@@ -41,7 +41,10 @@ public class ThiefScriptDetector : MonoBehaviour {
 
     void OnTriggerExit(Collider other)
     {
-        thisthiefscript.IsAttemptingToSteal = false;
+        if (other.gameObject.tag == "Vehicle")
+        {
+            thisthiefscript.IsAttemptingToSteal = false;
+        }
 
     }
 }

@@ -88,12 +88,12 @@ public class InterfaceTests : FreshStoreTest
     [Fact]
     public void OpeningTheWindowPausesARunningGameAndClosingCarriesItOn()
     {
-        SpriteRenderer marker = null;
+        Image marker = null;
         Time_Small small = null;
         Scenes.Register(security: () =>
         {
             Scenes.SecurityGame();
-            marker = Scenes.Obj("PauseMarker", null, typeof(SpriteRenderer), typeof(PauseObjectExample)).GetComponent<SpriteRenderer>();
+            marker = Scenes.Ui("PauseMarker", Scenes.Canvas.transform, typeof(PauseObjectExample)).GetComponent<Image>();
             small = Scenes.Ui("TimeSmall", Scenes.Canvas.transform, typeof(Text), typeof(Time_Small)).GetComponent<Time_Small>();
         });
         Host.LoadScene("Security_Game");
@@ -134,7 +134,7 @@ public class InterfaceTests : FreshStoreTest
         Time_Small small = null;
         StartMain(() =>
         {
-            hidden = Scenes.Obj("Hidden", null, typeof(SpriteRenderer), typeof(PauseObjectExample)).GetComponent<PauseObjectExample>();
+            hidden = Scenes.Ui("Hidden", Scenes.Canvas.transform, typeof(PauseObjectExample)).GetComponent<PauseObjectExample>();
             small = Scenes.Ui("TimeSmall", Scenes.Canvas.transform, typeof(Text), typeof(Time_Small)).GetComponent<Time_Small>();
         });
         hidden.gameObject.SetActive(false);
@@ -146,7 +146,7 @@ public class InterfaceTests : FreshStoreTest
         GlobalMethods.Instance.TogglePause();
         Assert.True(Paused);
         Assert.Equal(0f, Time.timeScale);
-        Assert.Equal(Color.white, hidden.GetComponent<SpriteRenderer>().color);
+        Assert.Equal(Color.white, hidden.GetComponent<Image>().color);
         GlobalMethods.Instance.Unpause();
         Assert.False(Paused);
         Assert.Equal(1f, Time.timeScale);

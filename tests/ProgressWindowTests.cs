@@ -88,11 +88,13 @@ public class ProgressWindowTests : FreshStoreTest
     public void EachUnlockedScenarioFadesOnceToItsScene()
     {
         StartMain();
-        Global.Instance.progressWindowSkipToFirstGame = true;
         var content = Find<Progress3_Content>();
+        Global.Instance.UnlockScenario(33);
+        content.ClickScenarioButton(33);        // no scene of its own: the map stays clickable
+        Global.Instance.progressWindowSkipToFirstGame = true;
         content.ClickScenarioButton(32);
         content.ClickScenarioButton(32);
-        Assert.Single(Host.Played, p => p.clip == content.Confirm);
+        Assert.Equal(2, Host.Played.Count(p => p.clip == content.Confirm));
         Assert.False(Global.Instance.progressWindowSkipToFirstGame);
         Assert.False(Global.Instance.LevelReplay);
         Assert.True(Host.RunUntil(() => Scene == "Int3", 5f, Coarse));

@@ -219,6 +219,12 @@ public class SceneDetailTests : GameTest
         Host.MoveMouse(Host.ScreenPoint(GameObject.Find("Wall")));
         Host.Step();
         Assert.Equal(new[] { "Raak Floor  2.5", Input.mousePosition.ToString(), "Wall  14.5" }, Host.Log);
+
+        GameObject.Find("Probe").transform.position = new Vector3(20, 3, 0);   // nothing below, sky under the mouse
+        Host.MoveMouse(Vector2.zero);
+        Host.Step();
+        Assert.Equal(Input.mousePosition.ToString(), Host.Log.Last());
+        Assert.Equal(4, Host.Log.Count);
         Assert.Empty(Host.Errors);
     }
 

@@ -204,4 +204,37 @@ public class SecurityGameTests : GameTest
         Assert.Equal(AudioManager.Instance.confirm, Host.Played.Last().clip);
         Assert.Empty(Host.Errors);
     }
+
+    [Fact]
+    public void AStrongThiefComesBackWithItsFlashlight_AndOnlyTheTruckLeavingEndsAnAttack()
+    {
+        Register(60f);
+        ReplayFromMain("security-thieves", 1);
+
+        ThiefScript strong = null;
+        Assert.True(Host.RunUntil(() => { strong = Alive().FirstOrDefault(t => t.CompareTag("ThiefStrong")); if (strong == null) ClickOne(); return strong != null; }, 30f));
+        var flashlight = strong.transform.Find("Flashlight").gameObject;
+        while (strong.IsAlive)
+        {
+            while (Alive().Any(t => t.transform.position.z < strong.transform.position.z)) ClickOne(strong);
+            Host.Click(strong.gameObject);
+        }
+        Assert.False(flashlight.activeSelf);
+        Assert.True(Host.RunUntil(() => { ClickOne(); return !strong.gameObject.activeSelf; }, 4f));
+        strong.gameObject.SetActive(true);      // handed out by the pool again
+        Assert.True(flashlight.activeSelf);
+        strong.DefinitelyDead();
+
+        // Something else passes through a thief at the truck and goes on: the thief keeps stealing.
+        ThiefScript thief = null;
+        Assert.True(Host.RunUntil(() => (thief = Alive().FirstOrDefault(t => t.IsAttemptingToSteal)) != null, 20f));
+        var passer = Scenes.Obj("Passer", null, typeof(BoxCollider));
+        passer.GetComponent<BoxCollider>().isTrigger = true;
+        passer.transform.position = thief.transform.position;
+        Host.Step();
+        passer.transform.position += new Vector3(0, 10, 0);
+        Host.Step();
+        Assert.True(thief.IsAttemptingToSteal);
+        Assert.Empty(Host.Errors);
+    }
 }
