@@ -319,7 +319,7 @@ public class GloopNinja : MonoBehaviour
 
 		GlobalMethods.Instance.DisablePause();
 		// Saves the motion blur scale so EndGame can put it back.
-		oldValue1 = cameraBlur.MotionScale;
+		oldMotionScale = cameraBlur.MotionScale;
 	}
 
 	/// <summary>
@@ -994,7 +994,7 @@ public class GloopNinja : MonoBehaviour
 
 		// fade out clock
 		timer.RefreshNoColorChange(TimeRemaining());
-		cameraBlur.MotionScale = oldValue1;
+		cameraBlur.MotionScale = oldMotionScale;
 
 		terrain.GetComponent<TerrainCollider>().enabled = true;
 		ground.GetComponent<BoxCollider>().enabled = true;
@@ -1085,7 +1085,7 @@ public class GloopNinja : MonoBehaviour
 	bool panning;
 	GameObject tapObject;
 	AmplifyMotionEffect cameraBlur;
-	float oldValue1;
+	float oldMotionScale;
 
 	void UpdateTouch()
 	{

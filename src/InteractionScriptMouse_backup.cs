@@ -234,17 +234,14 @@ public class InteractionScriptMouse_backup : MonoBehaviour {
 		Ray rayy = Camera.main.ScreenPointToRay (Input.mousePosition);
 		RaycastHit hitt;
 		if (Physics.Raycast (rayy, out hitt, 100f)) {
-			float dist = hitt.distance;
-			string namee = hitt.collider.gameObject.name;
-
 			if (hitt.transform.tag == "Building") {
 				if (!movingBack) {
 					// Drops are accepted only while the camera rests in centerIdle. A drop during
 					// a zoom or a return is ignored, and the bottle still snaps back below.
 					if (anim.GetCurrentAnimatorStateInfo (0).IsName ("centerIdle")) {
-						string buildingTag = hitt.collider.gameObject.name;
-						Debug.Log (buildingTag);
-						switch (buildingTag) {
+						string buildingName = hitt.collider.gameObject.name;
+						Debug.Log (buildingName);
+						switch (buildingName) {
 						case "Building_1":
 							// Each building accepts a drop only while its access flag is set.
 							// Round 1 chains them in order: garage, then 3, then 1, then 2, with
@@ -894,7 +891,7 @@ public class InteractionScriptMouse_backup : MonoBehaviour {
 
 	void checkBackForInitializationRound() {
 
-		bool alreadyPlayingRound6 = false;
+		bool startedNewRound = false;
 
 		// Round advancement runs only after Back has set movingBack and the animator has reached
 		// centerIdle. Round progress therefore waits for the camera to finish returning, not for
@@ -906,25 +903,25 @@ public class InteractionScriptMouse_backup : MonoBehaviour {
 				// Visiting any other building returns to the same round.
 				if (Global.Instance.Round == 1 && Global.Instance.CurrentBuilding == 2) {
 					initializeRound (2);
-					// Despite its name, this flag marks that any new round was started on this
-					// frame. It stops the outline block below from re-highlighting all buildings
-					// while that round's intro plays.
-					alreadyPlayingRound6 = true;
+					// This flag marks that a new round was started on this frame. It stops the
+					// outline block below from re-highlighting all buildings while that round's
+					// intro plays.
+					startedNewRound = true;
 				} else if (Global.Instance.Round == 2 && Global.Instance.CurrentBuilding == 2) {
 					initializeRound (3);
-					alreadyPlayingRound6 = true;
+					startedNewRound = true;
 				} else if (Global.Instance.Round == 3 && Global.Instance.CurrentBuilding == 1) {
 					
 					initializeRound (4);
-					alreadyPlayingRound6 = true;
+					startedNewRound = true;
 
 				} else if (Global.Instance.Round == 4 && Global.Instance.CurrentBuilding == 3) {
 					initializeRound (5);
-					alreadyPlayingRound6 = true;
+					startedNewRound = true;
 
 				} else if (Global.Instance.Round == 5 && Global.Instance.CurrentBuilding == 4) {
 					initializeRound (6);
-					alreadyPlayingRound6 = true;
+					startedNewRound = true;
 				} 
 
 				// Finish off round 6
@@ -939,7 +936,7 @@ public class InteractionScriptMouse_backup : MonoBehaviour {
 						initializeRound (7);
 					}
 				}
-				if (Global.Instance.Round >= 2 && Global.Instance.Round < 7 && !alreadyPlayingRound6) {
+				if (Global.Instance.Round >= 2 && Global.Instance.Round < 7 && !startedNewRound) {
 					SetOutline (1, true, 0);
 					SetOutline (2, true, 0);
 					SetOutline (3, true, 0);
