@@ -14,6 +14,6 @@ public class BoxSpawn : MonoBehaviour
 
     public void spauwnBox()
     {
-        GameObject box1 = Instantiate(box, boxSpawn);
+        Instantiate(box, boxSpawn);
     }
 }

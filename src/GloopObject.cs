@@ -392,7 +392,7 @@ public class GloopObject : MonoBehaviour
             }
         }
 
-        SetType((int)UnityEngine.Random.Range(0, 4));
+        SetType(UnityEngine.Random.Range(0, 4));
 
         _falling = true;
 
@@ -420,7 +420,7 @@ public class GloopObject : MonoBehaviour
         transform.localPosition = p;
 
         Vector3 l = transform.localEulerAngles;
-        l.z = (float)UnityEngine.Random.Range(0, 360);
+        l.z = UnityEngine.Random.Range(0, 360);
         // Index 2 is turned 180 degrees so the two halves face opposite ways.
         if (_watermelonIndex == 2)
         {
@@ -654,7 +654,6 @@ public class GloopObject : MonoBehaviour
         _destroyingBrick = true;
 
         _scaler = true;
-        Vector3 scale = transform.localScale;
 
         yield break;
     }
@@ -1068,7 +1067,6 @@ public class GloopObject : MonoBehaviour
         RaycastHit hit;   
         if (Physics.Raycast(ray, out hit, 100f))
         {
-            float distance = hit.distance;
             string building = hit.collider.gameObject.name;
 
             Debug.Log("Dragged the gloop onto: " + building);

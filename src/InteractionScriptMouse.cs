@@ -476,10 +476,6 @@ public class InteractionScriptMouse : MonoBehaviour
             // treated like a miss.
             if (Physics.Raycast(ray, out RaycastHit hit, 100))
             {
-                float distance = hit.distance;
-
-                string name = hit.collider.gameObject.name;
-
                 if (hit.transform.tag == "Building")
                 {
                     // Building clicks count only when the camera is not returning and is resting
@@ -1072,7 +1068,7 @@ public class InteractionScriptMouse : MonoBehaviour
 
                         gloopParent_camera.SetTrigger("Remove");
 
-                        yield return new WaitForSeconds(0.7f);
+                        yield return new WaitForSeconds(removeGloopWaitTime);
                         gloopParent_camera_object.SetActive(false);
                         yield return new WaitForSeconds(1.0f);
 
